@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -123,7 +124,7 @@ public partial class Form1 : Form
         {
             return;
         }
-        var pageList = Enumerable.Range(1, pageCount).ToList();
+        List<int> pageList = Enumerable.Range(1, pageCount).ToList();
         pageList[page1 - 1] = page2;
         pageList[page2 - 1] = page1;
         string outputFile = Output_File_Name("_swap.pdf");
