@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Text;
 using Xunit;
 
@@ -50,10 +49,13 @@ public class myClass_File_Folder_OperationTests : IDisposable
             string file = Path.Combine(folder, Path.GetRandomFileName(), "data.txt");
             write(file, true, new StringBuilder("一行目です\n"));
             write(file, false, new StringBuilder("二行目です\n"));
-            Assert.Equal(new[] { "一行目です", "二行目です" }, operation.ReadData(file).Where(line => line != ""));
+            Assert.Equal(new[] { "一行目です", "二行目です" }, operation.ReadData(file));
 
             write(file, true, new StringBuilder("上書きです\n"));
-            Assert.Equal(new[] { "上書きです" }, operation.ReadData(file).Where(line => line != ""));
+            Assert.Equal(new[] { "上書きです" }, operation.ReadData(file));
+
+            write("data.txt", true, new StringBuilder("上書きです\n"));
+            File.Delete("data.txt");
         }
     }
 }

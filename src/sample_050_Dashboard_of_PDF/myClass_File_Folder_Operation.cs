@@ -26,12 +26,14 @@ internal class myClass_File_Folder_Operation
                 builder.AppendLine(reader.ReadLine());
             }
         }
-        return builder.ToString().Split("\r\n".ToCharArray());
+        string[] lines = builder.ToString().Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
+        Array.Resize(ref lines, lines.Length - 1);
+        return lines;
     }
 
     public void DataOutput(string file_path, bool is_OverWrite, StringBuilder data, Encoding encoding)
     {
-        string directory = Path.GetDirectoryName(file_path);
+        string directory = Path.GetDirectoryName(Path.GetFullPath(file_path));
         if (!Directory.Exists(directory))
         {
             Directory.CreateDirectory(directory);
@@ -44,7 +46,7 @@ internal class myClass_File_Folder_Operation
 
     public void DataOutput_Shift_jis(string file_path, bool is_OverWrite, StringBuilder data)
     {
-        string directory = Path.GetDirectoryName(file_path);
+        string directory = Path.GetDirectoryName(Path.GetFullPath(file_path));
         if (!Directory.Exists(directory))
         {
             Directory.CreateDirectory(directory);
@@ -57,7 +59,7 @@ internal class myClass_File_Folder_Operation
 
     public void DataOutput_utf8(string file_path, bool is_OverWrite, StringBuilder data)
     {
-        string directory = Path.GetDirectoryName(file_path);
+        string directory = Path.GetDirectoryName(Path.GetFullPath(file_path));
         if (!Directory.Exists(directory))
         {
             Directory.CreateDirectory(directory);
