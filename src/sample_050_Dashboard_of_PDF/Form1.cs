@@ -18,12 +18,12 @@ public partial class Form1 : Form
 
     private void listBox_FileList_DragEnter(object sender, DragEventArgs e)
     {
-        listBox_Control.DorgEnter(e);
+        listBox_Control.DragEnter(e);
     }
 
     private void listBox_FileList_DragDrop(object sender, DragEventArgs e)
     {
-        foreach (string file in listBox_Control.DargDrop(e))
+        foreach (string file in listBox_Control.DragDrop(e))
         {
             if (pdf_Control.FileOpenCheck(file) == 0)
             {

@@ -6,7 +6,7 @@ internal class myClass_ListBox_Control
     {
     }
 
-    public void DorgEnter(DragEventArgs e)
+    public void DragEnter(DragEventArgs e)
     {
         if (e.Data.GetDataPresent(DataFormats.FileDrop))
         {
@@ -16,7 +16,7 @@ internal class myClass_ListBox_Control
         e.Effect = DragDropEffects.None;
     }
 
-    public string[] DargDrop(DragEventArgs e)
+    public string[] DragDrop(DragEventArgs e)
     {
         return e.Data.GetData(DataFormats.FileDrop) as string[];
     }
