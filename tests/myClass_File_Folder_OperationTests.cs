@@ -14,7 +14,7 @@ public class myClass_File_Folder_OperationTests : IDisposable
     }
 
     [Fact]
-    public void GetEncord_TellsTheEncodingsApart()
+    public void GetEncoding_TellsTheEncodingsApart()
     {
         Directory.CreateDirectory(folder);
         string text = "日本語のテキストです。";
@@ -31,7 +31,7 @@ public class myClass_File_Folder_OperationTests : IDisposable
         {
             string file = Path.Combine(folder, sample.Item2 + ".txt");
             File.WriteAllBytes(file, sample.Item1);
-            Assert.Equal(sample.Item2, operation.GetEncord(file).CodePage);
+            Assert.Equal(sample.Item2, operation.GetEncoding(file).CodePage);
         }
     }
 

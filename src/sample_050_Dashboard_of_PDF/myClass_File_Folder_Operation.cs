@@ -9,7 +9,7 @@ internal class myClass_File_Folder_Operation
     {
     }
 
-    public Encoding GetEncord(string file_path)
+    public Encoding GetEncoding(string file_path)
     {
         byte[] bytes = File.ReadAllBytes(file_path);
         return GetCode(bytes);
@@ -17,7 +17,7 @@ internal class myClass_File_Folder_Operation
 
     public string[] ReadData(string file_path)
     {
-        Encoding encoding = GetEncord(file_path);
+        Encoding encoding = GetEncoding(file_path);
         StringBuilder builder = new StringBuilder();
         using (StreamReader reader = new StreamReader(file_path, encoding))
         {
