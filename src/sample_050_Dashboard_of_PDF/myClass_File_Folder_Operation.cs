@@ -11,8 +11,7 @@ internal class myClass_File_Folder_Operation
 
     public Encoding GetEncoding(string file_path)
     {
-        byte[] bytes = File.ReadAllBytes(file_path);
-        return GetCode(bytes);
+        return GetCode(File.ReadAllBytes(file_path));
     }
 
     public string[] ReadData(string file_path)
