@@ -24,11 +24,11 @@ internal class myClass_PDF_FIle_Control
         outputDocument.Close();
     }
 
-    public int FileOpenCheck(string @file)
+    public int FileOpenCheck(string file)
     {
         try
         {
-            PdfDocument document = PdfReader.Open(@file, PdfDocumentOpenMode.Import);
+            PdfDocument document = PdfReader.Open(file, PdfDocumentOpenMode.Import);
             int pageCount = document.PageCount;
             document.Close();
             return pageCount;
@@ -57,7 +57,6 @@ internal class myClass_PDF_FIle_Control
         }
         outputDocument.Save(outputFile2);
         outputDocument.Close();
-        inputDocument.Close();
         inputDocument.Close();
     }
 
